@@ -34,7 +34,7 @@ public class AnalyticsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A win always reports level 4, while a loss reports the score and the machine's level name.
+	/// A win reports the beaten level's name, while a loss reports the score and the machine's level name.
 	/// </summary>
 	void OnEndGame(bool winning)
 	{
@@ -42,7 +42,7 @@ public class AnalyticsManager : MonoBehaviour
 			string eventName = "Game.LevelReached";
 
 			Dictionary<string, object> dic = new Dictionary<string, object>();
-			dic.Add("level", 4);
+			dic.Add("level", MachineController.instance.GetMachineLevelName());
 			Analytics.CustomEvent(eventName, dic);
 		
 		} else {

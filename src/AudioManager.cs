@@ -101,6 +101,7 @@ public class AudioManager : MonoBehaviour
 
         Messenger.AddListener("start game", OnStartGame);
         Messenger.AddListener<bool>("pause game", OnPauseGame);
+        Messenger.AddListener<bool>("end game", OnEndGame);
     }
 
     /// <summary>
@@ -117,9 +118,6 @@ public class AudioManager : MonoBehaviour
         PlayIngameMusic(true);
     }
 
-    /// <summary>
-    /// Never subscribed in Awake, so it only runs if called directly.
-    /// </summary>
     void OnEndGame(bool winning)
     {
         if(!winning)

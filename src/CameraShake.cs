@@ -71,11 +71,9 @@ public class CameraShake : MonoBehaviour
 			time += Time.deltaTime;
 			yield return null;
 		}
-		// It counts time back down, but the lerp runs from 0.2 to 1, so the first step returns
-		// almost to full speed.
 		while (time > 0)
 		{
-			Time.timeScale = Mathf.SmoothStep(0.2f, 1, time * (1 / (lerpTime / 2f)));
+			Time.timeScale = Mathf.SmoothStep(1, 0.2f, time * (1 / (lerpTime / 2f)));
 			time -= Time.deltaTime;
 			yield return null;
 		}

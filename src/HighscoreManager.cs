@@ -68,7 +68,7 @@ public class HighscoreManager : MonoBehaviour {
     }
 
     public void OpenGooglePlay () {
-        GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI ("LEADERBOARD_ID_PLACEHOLDER");
+        GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI (GPGSIds.leaderboard_score);
     }
     #endregion
 }
