@@ -21,6 +21,7 @@ public static class Program
         }
         PlayerPrefs.KeepIn("playerprefs.txt");
         Scene.Load();
+        Player.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)
         {

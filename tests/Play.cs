@@ -16,23 +16,29 @@ public abstract class Play
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
-    /// <summary>A fresh start: the last scene unloaded, PlayerPrefs cleared, its listeners and services gone.</summary>
+    /// <summary>A fresh start: PlayerPrefs cleared, services reset, the scene loaded and run for a moment.</summary>
     protected Play()
     {
-        Player.Unload();
         PlayerPrefs.DeleteAll();
-        ((Dictionary<string, Delegate>)typeof(Messenger).GetField("listeners", Any).GetValue(null)).Clear();
-        typeof(PurchaseManager).GetField("storeController", Any).SetValue(null, null);
-        typeof(PurchaseManager).GetField("storeExtensionProvider", Any).SetValue(null, null);
         Analytics.events.Clear();
         GooglePlayGames.PlayGamesPlatform.boards.Clear();
         Advertisement.ready = true;
         Advertisement.result = ShowResult.Finished;
         UnityPurchasing.SetStorePaysForTests(false);
-        Screen.width = 1280;
-        Screen.height = 720;
+        Restart();
+    }
+
+    /// <summary>Starts the game again as a new run of the app: PlayerPrefs kept, the last scene and its listeners gone.</summary>
+    protected static void Restart(int width = 1280, int height = 720, bool run = true)
+    {
+        Player.Unload();
+        ((Dictionary<string, Delegate>)typeof(Messenger).GetField("listeners", Any).GetValue(null)).Clear();
+        typeof(PurchaseManager).GetField("storeController", Any).SetValue(null, null);
+        typeof(PurchaseManager).GetField("storeExtensionProvider", Any).SetValue(null, null);
+        Screen.width = width;
+        Screen.height = height;
         Scene.Load();
-        Wait(0.1f);
+        if (run) Wait(0.1f);
     }
 
     protected static void Click(string name) { Assert.True(Host.Click(name), "no active button " + name); }
@@ -58,45 +64,39 @@ public abstract class Play
 
     protected static int Score { get { return ScoreManager.instance.GetCurrent(); } }
 
-    static IEnumerable<GameObject> FlyingBalls()
+    protected static IEnumerable<GameObject> FlyingBalls()
     {
         return Player.Objects.Where(g => g.CompareTag("Ball") && g.activeInHierarchy && !g.GetComponent<Rigidbody2D>().isKinematic);
     }
 
-    /// <summary>Waits for the next ball coming at the racket and swings just before it arrives; returns the ball when it flies back.</summary>
-    protected static GameObject Swing(float timeout = 10)
+    /// <summary>Swings at every ball that comes at the racket, as a player would, until the condition holds.</summary>
+    protected static void Rally(Func<bool> until, float timeout = 30)
     {
         var racket = Find("Racket").transform;
-        for (float t = 0; t < timeout; t += Player.FrameTime)
+        for (float t = 0; t < timeout && !until(); t += Player.FrameTime)
         {
-            var ball = FlyingBalls().FirstOrDefault(b =>
+            bool near = FlyingBalls().Any(b =>
             {
                 var body = b.GetComponent<Rigidbody2D>();
                 var gap = ((Vector2)b.transform.position - (Vector2)racket.position).magnitude - 0.8f;
                 return body.velocity.x < 0 && gap < body.velocity.magnitude * 0.1f;
             });
-            if (ball != null)
-            {
-                Click("Touch");
-                Wait(0.3f);
-                return ball.GetComponent<BallController>().hasTouchedRacket ? ball : null;
-            }
+            if (near && Get<Animator>("Character").stateName != "Stroke") Click("Touch");
             Wait(Player.FrameTime);
         }
-        return null;
+        Assert.True(until(), "the rally did not get there");
     }
 
-    /// <summary>Returns the next ball and waits until it has met the machine.</summary>
-    protected static void HitMachine()
+    protected static int Health { get { return Get<HealthBarController>("HealthBar").percentage; } }
+
+    /// <summary>Lets the balls through until the round is lost.</summary>
+    protected static void LetBallThrough()
     {
-        var ball = Swing();
-        Assert.True(ball != null, "the ball did not fly back");
-        for (float t = 0; t < 3 && FlyingBalls().Contains(ball); t += Player.FrameTime) Wait(Player.FrameTime);
+        for (float t = 0; t < 10 && GameManager.instance.isPlaying; t += 0.1f) Wait(0.1f);
+        Assert.False(GameManager.instance.isPlaying);
     }
 
-    /// <summary>Waits until a ball has hit the character (or the round is otherwise over).</summary>
-    protected static void LetBallThrough(float timeout = 10)
-    {
-        for (float t = 0; t < timeout && GameManager.instance.isPlaying; t += 0.1f) Wait(0.1f);
-    }
+    protected static AudioSource Source(string name) { return Get<AudioSource>(name); }
+
+    protected static bool Played(string sound) { return AudioSource.played.Any(p => p.EndsWith(": " + sound)); }
 }
