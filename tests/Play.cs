@@ -37,8 +37,26 @@ public abstract class Play
         typeof(PurchaseManager).GetField("storeExtensionProvider", Any).SetValue(null, null);
         Screen.width = width;
         Screen.height = height;
+        UnityEngine.Random.InitState(7);
         Scene.Load();
         if (run) Wait(0.1f);
+    }
+
+    /// <summary>Plays a round with that many lives saved and loses it, back on the start screen.</summary>
+    protected static void LoseWithLivesLeft(int lives)
+    {
+        PlayerPrefs.SetInt("LivesLeft", lives);
+        Restart();
+        Click("Play");
+        LetBallThrough();
+        Wait(0.8f);
+        Click("Home");
+    }
+
+    protected static void OpenShop()
+    {
+        Click("Shop");
+        Wait(0.1f);
     }
 
     protected static void Click(string name) { Assert.True(Host.Click(name), "no active button " + name); }

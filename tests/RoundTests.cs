@@ -43,11 +43,11 @@ public class RoundTests : Play
     [Fact]
     public void PlayWithNoLivesOpensTheLivesPanel()
     {
-        PlayerPrefs.SetInt("LivesLeft", 0);
+        LoseWithLivesLeft(1);
         Click("Play");
         Assert.True(Shown("LivesPanel"));
         Assert.False(Shown("InGamePanel"));
-        Assert.Equal(0, GameManager.instance.gameCount);
+        Assert.Equal(1, GameManager.instance.gameCount);
     }
 
     [Fact]
@@ -102,10 +102,13 @@ public class RoundTests : Play
     [Fact]
     public void TheFourthHitDestroysTheMachineAndTheNextLevelFollows()
     {
+        var points = new System.Collections.Generic.List<string>();
+        Messenger.AddListener<int, string>("points added", (p, name) => points.Add(name + " " + p));
         Click("Play");
         Rally(() => Events("Game.LevelReached").Any());
         Assert.Equal("Level 1", Events("Game.LevelReached")[0]["level"]);
-        Assert.Equal(4 + 5 + 12 + 18 + 24 + 50, Score);
+        Assert.Equal(new[] { "perfect start 5", "combo 12", "combo 18", "combo 24", "destroy 50" }, points.Where(p => !p.StartsWith("racket")));
+        Assert.Equal(points.Count(p => p.StartsWith("racket")) + 5 + 12 + 18 + 24 + 50, Score);
         Wait(1);
         Assert.Equal("Celebrate", Get<Animator>("Character").stateName);
         Wait(10.5f);

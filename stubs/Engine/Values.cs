@@ -128,6 +128,8 @@ namespace UnityEngine
     {
         static System.Random generator = new System.Random();
 
+        public static void InitState(int seed) { generator = new System.Random(seed); }
+
         /// <summary>The maximum is exclusive.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 
