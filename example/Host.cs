@@ -40,7 +40,7 @@ public static class Host
             if (g.GetComponent<Button>() != null)
                 text.Append(' ', depth * 2).Append("[" + g.name + "]").AppendLine(image.sprite != null && g.name == "Buy" ? " (" + image.sprite.name + ")" : "");
             else if (label != null && label.text.Length > 0)
-                text.Append(' ', depth * 2).AppendLine(g.name + ": " + label.text.Replace("\r", "").Replace("\n", " / "));
+                text.Append(' ', depth * 2).AppendLine((g.name == "Text" ? t.name : g.name) + ": " + label.text.Replace("\r", "").Replace("\n", " / "));
             else if (!g.transform.Cast<Transform>().Any())
                 text.Append(' ', depth * 2).AppendLine(g.name);
             Describe(text, child, depth + 1);

@@ -53,6 +53,29 @@ public abstract class Play
         Click("Home");
     }
 
+    /// <summary>Settings, Winning, Close: the win collider that returns every ball goes on or off.</summary>
+    protected static void ToggleWinning()
+    {
+        Click("Settings");
+        Click("Winning");
+        Click("Close");
+    }
+
+    /// <summary>Beats Level 1 with the win collider, then turns it off from the pause panel and loses on Level 2.</summary>
+    protected static void LoseOnLevelTwo()
+    {
+        ToggleWinning();
+        Click("Play");
+        for (float t = 0; t < 30 && !Events("Game.LevelReached").Any(); t += 0.5f) Wait(0.5f);
+        Wait(12);
+        Click("Pause");
+        ToggleWinning();
+        Click("Resume");
+        LetBallThrough();
+    }
+
+    protected static string TextIn(string panel, string name) { return Find(panel).transform.FindChild(name).GetComponent<Text>().text; }
+
     protected static void OpenShop()
     {
         Click("Shop");

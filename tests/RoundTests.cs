@@ -71,11 +71,11 @@ public class RoundTests : Play
         var camera = Find("Camera").transform.localPosition;
         Rally(() => Health == 75);
         Assert.Equal(1 + 5, Score);
-        Assert.Equal("FIRST HIT!", Find("Combo(Clone)").transform.FindChild("Text").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("FIRST HIT!", TextIn("Combo(Clone)", "Text"));
         Assert.NotEqual(camera, Find("Camera").transform.localPosition);
         Rally(() => Health == 50);
         Assert.Equal(1 + 5 + 1 + 12, Score);
-        Assert.Equal("COMBO!", Find("Combo(Clone)").transform.FindChild("Text").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("COMBO!", TextIn("Combo(Clone)", "Text"));
         Assert.Equal(2, Player.Objects.Count(g => g.name.StartsWith("Fire ") && g.activeSelf));
         Assert.Equal("fire2", Source("fireLoop").clip.name);
         Assert.True(Source("fireLoop").isPlaying);
@@ -123,9 +123,7 @@ public class RoundTests : Play
     [Fact]
     public void AfterLevelThreeTheWinShowPlaysAndHellfireCannotBeDamaged()
     {
-        Click("Settings");
-        Click("Winning");
-        Click("Close");
+        ToggleWinning();
         Click("Play");
         for (float t = 0; t < 90 && Events("Game.LevelReached").Count < 3; t += 0.1f) Wait(0.1f);
         Assert.Equal("Level 3", Events("Game.LevelReached")[2]["level"]);
@@ -161,30 +159,19 @@ public class RoundTests : Play
         Wait(0.8f);
         Assert.True(Shown("GameOverPanel"));
         int score = Score;
-        Assert.Equal("NEW HIGH SCORE: " + score, Find("GameOverPanel").transform.FindChild("Score").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("NEW HIGH SCORE: " + score, TextIn("GameOverPanel", "Score"));
         Assert.Equal(score, HighscoreManager.GetHighscore());
         Assert.Equal(score, GooglePlayGames.PlayGamesPlatform.boards[GPGSIds.leaderboard_score]);
         Click("PlayAgain");
         LetBallThrough();
         Wait(0.8f);
-        Assert.Equal("SCORE: 0  / HIGH SCORE: " + score, Find("GameOverPanel").transform.FindChild("Score").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("SCORE: 0  / HIGH SCORE: " + score, TextIn("GameOverPanel", "Score"));
     }
 
     [Fact]
     public void LosingOnALaterLevelSendsTheMachineBackToLevelOne()
     {
-        Click("Settings");
-        Click("Winning");
-        Click("Close");
-        Click("Play");
-        for (float t = 0; t < 30 && !Events("Game.LevelReached").Any(); t += 0.5f) Wait(0.5f);
-        Wait(12);
-        Click("Pause");
-        Click("Settings");
-        Click("Winning");
-        Click("Close");
-        Click("Resume");
-        LetBallThrough();
+        LoseOnLevelTwo();
         Assert.Equal("Level 2", Events("Game.Over")[0]["level"]);
         Wait(5);
         Assert.Equal("Level 1", MachineController.instance.GetMachineLevelName());

@@ -90,7 +90,7 @@ public class RuleTests : Play
         LetBallThrough();
         Wait(0.8f);
         Assert.Equal(6, Score);
-        Assert.Equal("SCORE: 6  / HIGH SCORE: 6", Find("GameOverPanel").transform.FindChild("Score").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("SCORE: 6  / HIGH SCORE: 6", TextIn("GameOverPanel", "Score"));
     }
 
     static void RoundLost(int gameCount, int score)

@@ -252,11 +252,7 @@ namespace UnityEngine
                 if (i.repeat < 0) i.cancelled = true;
                 else i.due += i.repeat;
                 var m = Find(i.owner.GetType(), i.name);
-                if (m != null && m.GetParameters().Length > 0)
-                    m = i.owner.GetType().GetMethod(i.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (m == null) continue;
-                try { m.Invoke(i.owner, null); }
-                catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+                if (m != null && m.GetParameters().Length == 0) Call(i.owner, i.name);
             }
             invokes.RemoveAll(i => i.cancelled || i.owner.destroyed);
 
