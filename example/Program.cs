@@ -6,9 +6,7 @@
 // Optional arguments: screen WIDTH HEIGHT (default 1280 720). PlayerPrefs are kept in
 // playerprefs.txt in the working folder.
 using System;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static class Program
 {
