@@ -100,10 +100,13 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method on every script of this object that has it.</summary>
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
+
+        /// <summary>With an argument for messages that take one (the contact messages).</summary>
+        internal void SendMessage(string methodName, object argument)
         {
             foreach (var mb in components.OfType<MonoBehaviour>().ToList())
-                Player.Call(mb, methodName);
+                if (!mb.destroyed) Player.Call(mb, methodName, argument);
         }
     }
 

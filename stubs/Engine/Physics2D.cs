@@ -90,8 +90,8 @@ namespace UnityEngine
         {
             if (own.isTrigger || other.isTrigger)
             {
-                Send(own.gameObject, "OnTriggerEnter2D", other);
-                Send(other.gameObject, "OnTriggerEnter2D", own);
+                own.gameObject.SendMessage("OnTriggerEnter2D", other);
+                other.gameObject.SendMessage("OnTriggerEnter2D", own);
                 return;
             }
             if (other.sharedMaterial != null)
@@ -100,14 +100,8 @@ namespace UnityEngine
                 var along = Vector2.Dot(body.velocity, n);
                 if (along < 0) body.velocity = (body.velocity - n * (2 * along)) * other.sharedMaterial.bounciness;
             }
-            Send(own.gameObject, "OnCollisionEnter2D", new Collision2D(other));
-            Send(other.gameObject, "OnCollisionEnter2D", new Collision2D(own));
-        }
-
-        static void Send(GameObject target, string message, object argument)
-        {
-            foreach (var mb in target.components.OfType<MonoBehaviour>().ToList())
-                if (!mb.destroyed) Player.Call(mb, message, argument);
+            own.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(other));
+            other.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(own));
         }
     }
 }
