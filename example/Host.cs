@@ -8,9 +8,10 @@ using UnityEngine.UI;
 
 public static class Host
 {
-    /// <summary>Presses the active button of that name (the topmost when several are shown).</summary>
+    /// <summary>Presses the active button of that name (the topmost when several are shown); none while the screen lock covers the screen.</summary>
     public static bool Click(string name)
     {
+        if (Scene.Find("ScreenLock").activeInHierarchy) return false;
         var button = Player.Objects.LastOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<Button>() != null);
         if (button == null) return false;
         button.GetComponent<Button>().onClick.Invoke();

@@ -1,5 +1,5 @@
 // The host: loads the scene, runs the frame loop and takes typed commands, one a line:
-//   click NAME     presses the active button of that name
+//   click NAME     presses the active button of that name (none while the ScreenLock is shown)
 //   wait SECONDS   runs the game that long, frame by frame (Debug.Break stops it)
 //   screen         prints the active panels, the playfield and the sounds since the last print
 //   quit

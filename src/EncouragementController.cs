@@ -40,6 +40,7 @@ public class EncouragementController : MonoBehaviour {
 
     void OnDisable() {
         obj.SetActive(false);
+        comboObj.SetActive(false);
     }
 
     void OnPointsAdded(int points, string name) {

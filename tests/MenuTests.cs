@@ -33,7 +33,8 @@ public class MenuTests : Play
         Click("Earn");
         Assert.True(Shown("ScreenLock"));
         Assert.True(Handheld.indicatorOn);
-        Wait(3.1f);
+        Assert.False(Host.Click("Earn"));
+        Wait(6.2f);
         Assert.Equal(10, LivesManager.instance.GetLivesLeft());
         Assert.False(Shown("LivesPanel") || Shown("ScreenLock"));
         Assert.False(Handheld.indicatorOn);

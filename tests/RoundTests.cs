@@ -198,7 +198,12 @@ public class RoundTests : Play
         Assert.True(Source("music").isPlaying);
         Wait(0.6f);
         Assert.False(Source("menuMusic").isPlaying);
-        Assert.Equal(2, Events("Game.Paused").Count);
+        Rally(() => Shown("Combo(Clone)"));
+        Click("Pause");
+        Click("Resume");
+        Wait(0.1f);
+        Assert.False(Shown("Combo(Clone)"));
+        Assert.Equal(4, Events("Game.Paused").Count);
     }
 
     [Fact]
