@@ -61,9 +61,8 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            var all = Player.Objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).ToList();
-            var bodies = Player.Objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>())
-                .Where(b => !b.isKinematic).ToList();
+            var all = Player.Live<Collider2D>().ToList();
+            var bodies = Player.Live<Rigidbody2D>().Where(b => !b.isKinematic).ToList();
             foreach (var b in bodies)
             {
                 b.velocity += (Vector2)Physics.gravity * (b.gravityScale * dt);

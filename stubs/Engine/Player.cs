@@ -200,7 +200,8 @@ namespace UnityEngine
             unscaledTimers.Add(new KeyValuePair<double, Action>(unscaledTime + seconds, action));
         }
 
-        static IEnumerable<T> Live<T>() where T : Component
+        /// <summary>The components of that type on the live, active objects.</summary>
+        internal static IEnumerable<T> Live<T>() where T : Component
         {
             return objects.ToList().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>().ToList());
         }
