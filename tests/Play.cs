@@ -53,23 +53,23 @@ public abstract class Play
         Click("Home");
     }
 
-    /// <summary>Settings, Winning, Close: the win collider that returns every ball goes on or off.</summary>
-    protected static void ToggleWinning()
+    /// <summary>Settings, the setting's button, Close: Winning puts the win collider that returns every ball on or off.</summary>
+    protected static void ToggleSetting(string button)
     {
         Click("Settings");
-        Click("Winning");
+        Click(button);
         Click("Close");
     }
 
     /// <summary>Beats Level 1 with the win collider, then turns it off from the pause panel and loses on Level 2.</summary>
     protected static void LoseOnLevelTwo()
     {
-        ToggleWinning();
+        ToggleSetting("Winning");
         Click("Play");
         for (float t = 0; t < 30 && !Events("Game.LevelReached").Any(); t += 0.5f) Wait(0.5f);
         Wait(12);
         Click("Pause");
-        ToggleWinning();
+        ToggleSetting("Winning");
         Click("Resume");
         LetBallThrough();
     }

@@ -85,9 +85,7 @@ public class RoundTests : Play
     [Fact]
     public void TheMachineHealsOneStepAtATime()
     {
-        Click("Settings");
-        Click("DisableDeath");
-        Click("Close");
+        ToggleSetting("DisableDeath");
         Click("Play");
         Rally(() => Health == 50);
         AudioSource.played.Clear();
@@ -123,7 +121,7 @@ public class RoundTests : Play
     [Fact]
     public void AfterLevelThreeTheWinShowPlaysAndHellfireCannotBeDamaged()
     {
-        ToggleWinning();
+        ToggleSetting("Winning");
         Click("Play");
         for (float t = 0; t < 90 && Events("Game.LevelReached").Count < 3; t += 0.1f) Wait(0.1f);
         Assert.Equal("Level 3", Events("Game.LevelReached")[2]["level"]);

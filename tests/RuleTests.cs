@@ -103,30 +103,22 @@ public class RuleTests : Play
     [Fact]
     public void ChallengesComeAtRoundFiveThenTwoRoundsAfterUzzi()
     {
-        Click("Settings");
-        Click("DisableDeath");
-        Click("Close");
+        ToggleSetting("DisableDeath");
         Click("Play");
         var promotions = Find("PromotionManager").GetComponent<PromotionManager>();
-        RoundLost(4, 0);
-        Assert.False(Shown("UzziChallenge"));
-        RoundLost(5, 0);
-        Assert.True(Shown("UzziChallenge"));
-        Click("Accept");
-        RoundLost(6, 99);
-        Assert.False(Shown("UzziSuccess"));
-        RoundLost(7, 100);
-        Assert.True(Shown("UzziSuccess"));
-        Assert.Equal(string.Empty, promotions.activeChallenge);
-        RoundLost(8, 0);
-        Assert.False(Shown("QueenChallenge"));
-        RoundLost(9, 0);
-        Assert.True(Shown("QueenChallenge"));
-        Click("Accept");
-        RoundLost(10, 199);
-        Assert.False(Shown("QueenSuccess"));
-        RoundLost(11, 200);
-        Assert.True(Shown("QueenSuccess"));
+        foreach (var (challenge, round, target) in new[] { ("Uzzi", 4, 100), ("Queen", 8, 200) })
+        {
+            RoundLost(round, 0);
+            Assert.False(Shown(challenge + "Challenge"));
+            RoundLost(round + 1, 0);
+            Assert.True(Shown(challenge + "Challenge"));
+            Click("Accept");
+            RoundLost(round + 2, target - 1);
+            Assert.False(Shown(challenge + "Success"));
+            RoundLost(round + 3, target);
+            Assert.True(Shown(challenge + "Success"));
+            Assert.Equal(string.Empty, promotions.activeChallenge);
+        }
         Assert.True(Shown("TinyPassengers"));
         Click("Open");
         Assert.True(Logged("OpenURL: market://details?id=com.bridevo.wheee"));
