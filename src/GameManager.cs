@@ -24,6 +24,8 @@ public class GameManager : MonoBehaviour
   [SerializeField] NetColliderBehavior netColliderBehavior;
   [SerializeField] MachineDamageController machineDamageController;
   [SerializeField] MachineController machineController;
+  // From a win until the next level starts; a reset in that time still ends the round.
+  bool isStartingNextLevel;
 
   public void DebugDisableDeath(bool isDisabled) {
     characterController.DebugDisableDeath(isDisabled);
@@ -65,15 +67,25 @@ public class GameManager : MonoBehaviour
   public void EndGame(bool winning = false, bool reset = false)
   {
     // This guard makes repeated calls harmless, for example a kill and a reset in the same round.
-    if (!isPlaying) { return; }
+    if (!isPlaying && !(reset && isStartingNextLevel)) { return; }
     isPlaying = false;
+    isStartingNextLevel = false;
     
     machineController.StopMachine();
     Messenger.Broadcast("end game", winning);
 
     if (reset) {
+      // After a win the next level must not start, and what the win show would stop is stopped.
+      StopCoroutine("StartNextLevel");
+      StopCoroutine("YouWinAnimation");
+      FireworksController.instance.StopFireworks();
+      machineController.RewindMachineAnimator();
+      characterController.StopCelebration();
+      AudioManager.instance.StopWinMusic();
+      AudioManager.instance.PlayMenuMusic();
       UIManager.instance.GameEnded(false, true);
     } else if (winning) {
+      isStartingNextLevel = true;
       characterController.Win();
       machineController.SetCurrentLevelToBeaten();
       if (!machineController.ShouldPlayWinAnimation()) {

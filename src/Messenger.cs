@@ -151,8 +151,9 @@ public class Messenger {
 		OnBroadcasting(eventType);
 		
 		Delegate d;
-		// Broadcasting a name that was never registered does nothing.
-		if (listeners.TryGetValue(eventType, out d)) {
+		// Broadcasting a name that was never registered, or whose listeners were all removed, does
+		// nothing.
+		if (listeners.TryGetValue(eventType, out d) && d != null) {
 			Callback callback = d as Callback;
 			
 			if (callback != null) {
@@ -173,7 +174,7 @@ public class Messenger {
 		OnBroadcasting(eventType);
 		
 		Delegate d;
-		if (listeners.TryGetValue(eventType, out d)) {
+		if (listeners.TryGetValue(eventType, out d) && d != null) {
 			Callback<T> callback = d as Callback<T>;
 			
 			if (callback != null) {
@@ -188,7 +189,7 @@ public class Messenger {
 		OnBroadcasting(eventType);
 		
 		Delegate d;
-		if (listeners.TryGetValue(eventType, out d)) {
+		if (listeners.TryGetValue(eventType, out d) && d != null) {
 			Callback<T, U> callback = d as Callback<T, U>;
 			
 			if (callback != null) {
@@ -203,7 +204,7 @@ public class Messenger {
 		OnBroadcasting(eventType);
 		
 		Delegate d;
-		if (listeners.TryGetValue(eventType, out d)) {
+		if (listeners.TryGetValue(eventType, out d) && d != null) {
 			Callback<T, U, V> callback = d as Callback<T, U, V>;
 			
 			if (callback != null) {
@@ -218,7 +219,7 @@ public class Messenger {
 		OnBroadcasting(eventType);
 		
 		Delegate d;
-		if (listeners.TryGetValue(eventType, out d)) {
+		if (listeners.TryGetValue(eventType, out d) && d != null) {
 			Callback<T, U, V, W> callback = d as Callback<T, U, V, W>;
 			
 			if (callback != null) {

@@ -41,7 +41,7 @@ public class PointSystemIndicator : MonoBehaviour {
 
     GameObject GetAvailable() {
         for (int i = 0; i < indicators.Count; i++) {
-            if (!indicators[i].activeSelf) {
+            if (!indicators[i].activeSelf && !queue.Contains(indicators[i])) {
                 return indicators[i];
             }
         }

@@ -57,6 +57,7 @@ public class SingleFireworkController : MonoBehaviour {
     }
 
     private void Explode () {
+        hasLaunched = false;
         rigidbody.isKinematic = true;
         animator.SetTrigger (animationType);
         Invoke ("TurnOff", 1.5f);

@@ -133,7 +133,9 @@ public class RoundTests : Play
         Wait(1.2f);
         Assert.True(Shown("WinningPanel"));
         Assert.True(Shown("You") && Shown("Win") && !Shown("Not"));
-        Wait(8);
+        Wait(2.5f);
+        Assert.Contains(Player.Objects, g => g.name == "Firework(Clone)" && g.activeSelf);
+        Wait(5.5f);
         Assert.True(Shown("Not"));
         Wait(6);
         Assert.Equal("Hellfire music", Source("music").clip.name);
@@ -219,5 +221,13 @@ public class RoundTests : Play
         Assert.True(Source("menuMusic").isPlaying);
         Assert.Equal(1, Source("menuMusic").volume);
         Assert.False(Source("music").isPlaying);
+        Click("Play");
+        Rally(() => Events("Game.LevelReached").Any());
+        Click("Pause");
+        Click("Home");
+        Assert.True(Shown("StartPanel"));
+        Wait(12);
+        Assert.False(GameManager.instance.isPlaying);
+        Assert.Empty(FlyingBalls());
     }
 }

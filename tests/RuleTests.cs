@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The rules the jobs rest on, through the scene's own objects and messages.</summary>
@@ -26,6 +27,9 @@ public class RuleTests : Play
             return Score - before;
         }).ToArray();
         Assert.Equal(new[] { 5, 12, 0, 10, 6 }, gains);
+        Wait(0.9f);
+        var shown = Player.Objects.Where(g => g.name == "PointIndicator(Clone)" && g.activeSelf).Select(g => g.transform.FindChild("Text").GetComponent<Text>().text);
+        Assert.Equal(new[] { "5", "12", "10" }, shown.Take(3));
     }
 
     [Fact]
@@ -178,6 +182,7 @@ public class MessengerTests : Play
         Assert.Throws<Messenger.ListenerException>(() => Messenger.RemoveListener<string>("one", a => { }));
         Assert.Throws<Messenger.ListenerException>(() => Messenger.RemoveListener("never added", () => { }));
         Messenger.RemoveListener("one", listener);
+        Messenger.Broadcast("one", 1);
         Assert.Throws<Messenger.ListenerException>(() => Messenger.RemoveListener("one", listener));
     }
 }
