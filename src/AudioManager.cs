@@ -120,8 +120,10 @@ public class AudioManager : MonoBehaviour
 
     void OnEndGame(bool winning)
     {
-        if(!winning)
+        if(!winning) {
+            winMusic.Stop();
             PlayIngameMusic(false);
+        }
     }
 
     public void PlayMenuMusic()

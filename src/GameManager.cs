@@ -75,14 +75,13 @@ public class GameManager : MonoBehaviour
     Messenger.Broadcast("end game", winning);
 
     if (reset) {
-      // After a win the next level must not start, and what the win show would stop is stopped.
+      // After a win the next level must not start, and what the win show would stop is stopped; the
+      // win music stops with the round's end in AudioManager.
       StopCoroutine("StartNextLevel");
       StopCoroutine("YouWinAnimation");
       FireworksController.instance.StopFireworks();
       machineController.RewindMachineAnimator();
       characterController.StopCelebration();
-      AudioManager.instance.StopWinMusic();
-      AudioManager.instance.PlayMenuMusic();
       UIManager.instance.GameEnded(false, true);
     } else if (winning) {
       isStartingNextLevel = true;
