@@ -251,11 +251,13 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Turning on resets volume to 1 because a previous fade-out leaves it at 0.
+	/// Turning on stops a fade-out still running and resets volume to 1 because a previous
+	/// fade-out leaves it at 0.
 	/// </summary>
 	public void NetOnFireSounds(bool isOn)
 	{
 		if (isOn) {
+			StopCoroutine("FadeOutNetFire");
 			netOnFire.volume = 1;
 			netOnFire.Play();
 		} else {
