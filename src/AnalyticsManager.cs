@@ -62,9 +62,7 @@ public class AnalyticsManager : MonoBehaviour
 	void OnPauseGame(bool shouldPause)
 	{
 		string eventName = "Game.Paused";
-        // The cast picks the dictionary overload of CustomEvent, since a bare null would be
-        // ambiguous.
-        Analytics.CustomEvent(eventName, (IDictionary<string, object>)null);
+        Analytics.CustomEvent(eventName, null);
 	}
 
 	void OnProductBought(string product)

@@ -50,7 +50,7 @@ public class BallPool : MonoBehaviour
 
 	private GameObject CreateOneAndAdd()
 	{
-		GameObject obj = (GameObject)Instantiate(prefab);
+		GameObject obj = Instantiate(prefab);
 		obj.SetActive(false);
 		obj.transform.parent = transform;
 		pooledObjects.Add(obj);

@@ -95,7 +95,7 @@ public class StoreManager : MonoBehaviour {
     }
 
     private void SetupCharacter(int arrIndex, int galleryPosIndex) {
-        GameObject character = (GameObject)Instantiate(characters[arrIndex]);
+        GameObject character = Instantiate(characters[arrIndex]);
         character.SetActive(true);
         character.transform.SetParent(gallery);
         character.transform.localScale = Vector3.one;
