@@ -16,7 +16,7 @@ public class LifeIndicatorBehavior : MonoBehaviour {
     }
 
     private void UpdateLifeText(int lives) {  
-		if (lives == int.MaxValue || lives == 2147483646) {
+		if (lives == int.MaxValue || lives == int.MaxValue - 1) {
             infinityImage.SetActive(true);
             lifeText.text = string.Empty;
         } else {

@@ -22,7 +22,7 @@ public class LivesPanelManager : MonoBehaviour {
 
     void OnEnable () {
         Messenger.Broadcast ("UI:click", "livesPanel");
-		if (LivesManager.instance.GetLivesLeft() == int.MaxValue || LivesManager.instance.GetLivesLeft() == 2147483646) {
+		if (LivesManager.instance.GetLivesLeft() == int.MaxValue || LivesManager.instance.GetLivesLeft() == int.MaxValue - 1) {
             EarnButton.SetActive (false);
         }
         InvokeRepeating ("ShowTimeToLives", 0.0f, 1.0f);
@@ -33,7 +33,7 @@ public class LivesPanelManager : MonoBehaviour {
     }
 
     void SetTexts () {
-		if (LivesManager.instance.GetLivesLeft() == int.MaxValue || LivesManager.instance.GetLivesLeft() == 2147483646) {
+		if (LivesManager.instance.GetLivesLeft() == int.MaxValue || LivesManager.instance.GetLivesLeft() == int.MaxValue - 1) {
             OrText.text = string.Empty;
             EarnButtonText.text = "EARN MORE LIVES";
         } else if (LivesManager.instance.GetLivesLeft() > 0) {
