@@ -25,10 +25,10 @@ public class FireworksController : MonoBehaviour {
 
     // The loop bound is inclusive, so with amount 20 the pool holds 21 fireworks.
     for (var i = 0; i <= amount; i++) {
-      GameObject ball = Instantiate(singlePrefab);
-      ball.SetActive(false);
-      ball.transform.parent = this.transform;
-      pool.Add(ball);
+      GameObject firework = Instantiate(singlePrefab);
+      firework.SetActive(false);
+      firework.transform.parent = this.transform;
+      pool.Add(firework);
     }
     instance = this;
   }
