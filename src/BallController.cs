@@ -58,7 +58,7 @@ public class BallController : MonoBehaviour
 		{
 			gameObject.SetActive(false);
 		}
-		else if (!(collision.gameObject.tag == "Machine") || hasTouchedRacket)
+		else if (collision.gameObject.tag != "Machine" || hasTouchedRacket)
 		{
 			Evaporate();
 			hasTouchedSomething = true;
