@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Jobs 11 to 22: lives, ads, high scores, settings, store, challenges, analytics and the aids.</summary>
+/// <summary>Lives, ads, high scores, settings, store, challenges, analytics and the aids.</summary>
 public class MenuTests : Play
 {
     [Fact]

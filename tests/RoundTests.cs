@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 10: starting, playing, winning and losing rounds.</summary>
+/// <summary>Starting, playing, winning and losing rounds.</summary>
 public class RoundTests : Play
 {
     [Fact]

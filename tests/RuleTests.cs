@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, through the scene's own objects and messages.</summary>
+/// <summary>The game's rules, through the scene's own objects and messages.</summary>
 public class RuleTests : Play
 {
     static void DropBallOn(string target)
@@ -146,7 +146,7 @@ public class RuleTests : Play
     }
 }
 
-/// <summary>Job 23: the Messenger's listeners with 0 to 4 arguments, removal and mismatches.</summary>
+/// <summary>The Messenger's listeners with 0 to 4 arguments, removal and mismatches.</summary>
 public class MessengerTests : Play
 {
     [Fact]
